@@ -79,8 +79,9 @@ internal class ImgMgr
         // "C:\Game\" + "\FTP\x.png". Windows accepts the doubled separator.
         if (System.IO.File.Exists(ProgramMgr.AppPath + filePath))
         {
-            // Image.FromFile keeps the file locked until the Image is disposed.
-            img = Image.FromFile(ProgramMgr.AppPath + filePath);
+            // Image.FromFile keeps the file locked until the Image is disposed. Native GDI+ takes only
+            // the host's own separator, so the backslashes are turned into it.
+            img = Image.FromFile((ProgramMgr.AppPath + filePath).Replace('\\', System.IO.Path.DirectorySeparatorChar));
         }
         else
         {

@@ -46,4 +46,5 @@ public enum ShowMessage
   , DOWNLOADING_FILE
   , WRITING_FILE
   , DECOMPRESS_FILE
+  , Begin
 };

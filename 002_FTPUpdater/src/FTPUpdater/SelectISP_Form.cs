@@ -1,5 +1,5 @@
 using FTPUpdater.Properties;
-using static FTPUpdater.MessageMgr;
+using static MessageMgr;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
