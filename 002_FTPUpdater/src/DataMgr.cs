@@ -354,7 +354,7 @@ class DataMgr
         }
     }
 
-    private int ReadSelectISPFromISP1DAT()
+    public int ReadSelectISPFromISP1DAT()
     {
         int tmpRet = 0;
         LoadFileErrorCode tmpErrorCode = LocalFileToMakeDataTable(SelectISP_FilePath, ref SelectISPList);
@@ -559,8 +559,7 @@ class DataMgr
 
         if (sDestFile != "")
         {
-            string sDestPath = Path.GetDirectoryName(sDestFile);
-            sDestPath = sDestPath.TrimStart('\\');
+            string sDestPath = Path.GetDirectoryName(ProgramMgr.AppPath + sDestFile.TrimStart('\\'));
 
             if (sDestPath != "")
             {

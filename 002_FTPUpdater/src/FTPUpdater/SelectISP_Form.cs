@@ -69,9 +69,11 @@ namespace FTPUpdater
                 Listbox.Items.Add(ISPList.Rows[i]["Name"]);
             }
 
-            // This raises SelectedIndexChanged, so the first entry becomes the chosen one through
-            // ChangeISP(0) without a click. It throws if the list has no rows.
-            Listbox.SelectedIndex = 0;
+            // This raises SelectedIndexChanged, so the line picked last time in ISP1.dat becomes the
+            // chosen one through ChangeISP without a click. An index past the last row falls back to
+            // the first, as ChangeISP does. It throws if the list has no rows.
+            int tmpSelectIdx = ProgramMgr.m_DataMgr.ReadSelectISPFromISP1DAT();
+            Listbox.SelectedIndex = tmpSelectIdx < ISPList.Rows.Count ? tmpSelectIdx : 0;
 
             bool TEMP;
 
