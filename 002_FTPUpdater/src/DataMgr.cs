@@ -299,6 +299,12 @@ class DataMgr
             {
                 if (tmpRet == LoadFileErrorCode.OK)
                 {
+                    // A downloaded pack is unpacked under AppPath before it is recorded.
+                    if (s_List_Update[i].m_Name.EndsWith(".gz"))
+                    {
+                        DecompressFile(new FileInfo(ProgramMgr.AppPath + s_List_Update[i].m_Name.TrimStart('\\')), ref tmpState, iWorker, ref iProgressBarImg);
+                    }
+
                     WriteDownloadFileInfoToUpdate2DAT(1);
                 }
             }
