@@ -441,7 +441,8 @@ namespace GameUpdater
                     case eFTPState.COMPLETED:
                         if(ProgramMgr.m_DataMgr.CheckIsCanRunGame() == true)
                         {
-                            ProgramMgr.m_DataMgr.RunGame();
+                            // The web login starts the game with the login's data once its page completes.
+                            new Login_PopUpForm();
                         }
                         else
                         {

@@ -61,6 +61,8 @@ namespace GameUpdater
             this.Size = new System.Drawing.Size(1024, 768);
 
             #region Step 1) Home Page登入
+            m_LoginWebBrowser.Navigate(ProgramMgr.OfficialURL);
+
             // m_Timer and its counter are static, so this handler is added once per constructed
             // form.
             m_Timer.Tick += new EventHandler(TimerEventProcessor);
