@@ -146,7 +146,7 @@ public class GameUpdaterTests
     }
 
     [Fact]
-    public void GameIsStartedWithTheArguments()
+    public void GameIsStartedWithTheArgumentsAndSeenRunning()
     {
         string tmpGame = StubServer.s_BinPath + "HEM_TH.exe";
         string tmpArgsFile = Path.ChangeExtension(tmpGame, ".args.txt");
@@ -161,8 +161,9 @@ public class GameUpdaterTests
             Thread.Sleep(100);
         }
         Assert.Equal("-newwindow MasterAccount=a Token=t UserID=7", File.ReadAllText(tmpArgsFile));
+        Assert.True(ProgramMgr.IsApplicationAlreadyRunning("HEM_TH", true));
+        Assert.False(ProgramMgr.IsApplicationAlreadyRunning("HEM_TH"));
 
-        // Mono names another Mono process after its runtime, so the stand-in is found by its command line.
         foreach (Process tmpProcess in Process.GetProcesses().Where(p => !tmpBefore.Contains(p.Id)))
         {
             if (File.Exists("/proc/" + tmpProcess.Id + "/cmdline") && File.ReadAllText("/proc/" + tmpProcess.Id + "/cmdline").Contains(tmpGame))

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 
 // FTP Updater 的程式管理員
 internal static class ProgramMgr
@@ -43,7 +45,8 @@ internal static class ProgramMgr
 
     public static bool IsApplicationAlreadyRunning(string iAppName, bool iCheckAfterRun = false)
     {
-        Process[] processes = Process.GetProcessesByName(iAppName);
+        // Mono names every other Mono process after its runtime, so those that run iAppName count too.
+        Process[] processes = Process.GetProcessesByName(iAppName).Concat(Process.GetProcessesByName("mono-sgen").Where(p => IsRunningProgram(p, iAppName))).ToArray();
 
         if (!iCheckAfterRun)
         {
@@ -58,6 +61,13 @@ internal static class ProgramMgr
 
 
         return false;
+    }
+
+    // 比對 Mono 程序的命令列是否執行該程式
+    private static bool IsRunningProgram(Process iProcess, string iAppName)
+    {
+        string tmpCmdLine = "/proc/" + iProcess.Id + "/cmdline";
+        return File.Exists(tmpCmdLine) && Array.Exists(File.ReadAllText(tmpCmdLine).Split('\0'), tmpArg => Path.GetFileNameWithoutExtension(tmpArg) == iAppName);
     }
 
     // 執行遊戲主程式
