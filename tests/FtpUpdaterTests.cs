@@ -16,9 +16,8 @@ public class FtpUpdaterTests
             DataMgr tmpDataMgr = new DataMgr();
 
             tmpDataMgr.WriteSelectISP2ISP1DAT(1);
-            tmpDataMgr.InitISP();
+            Assert.Equal(1, tmpDataMgr.InitISP());
             Assert.True(tmpDataMgr.TryConnectISP());
-            Assert.Equal(1, tmpDataMgr.ReadSelectISPFromISP1DAT());
 
             tmpDataMgr.WriteSelectISP2ISP1DAT(5);
             tmpDataMgr.InitISP();

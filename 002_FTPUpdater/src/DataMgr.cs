@@ -106,12 +106,13 @@ class DataMgr
     }
 
 
-    public void InitISP()
+    public int InitISP()
     {
         ReadISPList();
         int tmpSelectIdx = ReadSelectISPFromISP1DAT();
 
         ChangeISP(tmpSelectIdx);
+        return tmpSelectIdx;
     }
 
     public void ChangeISP(int aSelectISPIdx)
@@ -360,7 +361,7 @@ class DataMgr
         }
     }
 
-    public int ReadSelectISPFromISP1DAT()
+    private int ReadSelectISPFromISP1DAT()
     {
         int tmpRet = 0;
         LoadFileErrorCode tmpErrorCode = LocalFileToMakeDataTable(SelectISP_FilePath, ref SelectISPList);

@@ -62,7 +62,7 @@ namespace FTPUpdater
             OK_btn.Location = new Point(91, 274);
             OK_btn.Size = new Size(122, 41);
 
-            ProgramMgr.m_DataMgr.InitISP();
+            int tmpSelectIdx = ProgramMgr.m_DataMgr.InitISP();
             ISPList = ProgramMgr.m_DataMgr.GetISPList();
             for (int i = 0; i < ISPList.Rows.Count; ++i)
             {
@@ -72,7 +72,6 @@ namespace FTPUpdater
             // This raises SelectedIndexChanged, so the line picked last time in ISP1.dat becomes the
             // chosen one through ChangeISP without a click. An index past the last row falls back to
             // the first, as ChangeISP does. It throws if the list has no rows.
-            int tmpSelectIdx = ProgramMgr.m_DataMgr.ReadSelectISPFromISP1DAT();
             Listbox.SelectedIndex = tmpSelectIdx < ISPList.Rows.Count ? tmpSelectIdx : 0;
 
             bool TEMP;
