@@ -170,6 +170,11 @@ namespace GameUpdater
             IsForceUpdate = iForceUpdate;
             SetAllBtnsStatus(false);
 
+            // While UPDATING, OnFormClosing refuses to close, and the update/run button ignores
+            // clicks. Both are set here, on the window's thread, before the worker starts.
+            FTP_State = eFTPState.UPDATING;
+            UpdateAndRun_btn.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.UPDATE_BTN_D);
+
             // The exit and force-update pop-ups disable this form, and starting an update turns it
             // back on.
             this.Enabled = true;
@@ -183,15 +188,10 @@ namespace GameUpdater
         /// </summary>
         private void BGWWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // While UPDATING, OnFormClosing refuses to close, and the update/run button ignores
-            // clicks.
-            FTP_State = eFTPState.UPDATING;
-            UpdateAndRun_btn.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.UPDATE_BTN_D);
-
-            // An early return still raises RunWorkerCompleted, so the state becomes COMPLETED and
-            // the buttons come back.
+            // A failed Init cancels the work, so RunWorkerCompleted does not report it as updated.
             if (ProgramMgr.m_DataMgr.Init(IsForceUpdate) == false)
             {
+                e.Cancel = true;
                 return;
             }
 
@@ -308,6 +308,16 @@ namespace GameUpdater
         /// </summary>
         private void BGWWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A failed update shows its error and goes back to IDLE, where the update button starts
+            // it again.
+            if (e.Error != null || e.Cancelled)
+            {
+                FTP_State = eFTPState.IDLE;
+                MessageMgr.ShowMessage(ErrorCode.NO_CONTENT, e.Error?.Message);
+                SetAllBtnsStatus(true);
+                return;
+            }
+
             FTP_State = eFTPState.COMPLETED;
             Message_Label.Text = MessageMgr.GetMessage(ShowMessage.UPDATE_COMPLETED);
             UpdateAndRun_btn.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.RUN_BTN_D);
@@ -508,6 +518,10 @@ namespace GameUpdater
         /// </summary>
         public bool CheckIsGameRunning()
         {
+            // The worker calls this too. The message and the close then run on the window's thread.
+            if (InvokeRequired)
+                return (bool)Invoke(new Func<bool>(CheckIsGameRunning));
+
             //檢查遊戲是否開啟，是否已經在運作中
             string name = System.IO.Path.GetFileNameWithoutExtension(DataMgr.GetGameFilePath());
             // The game is matched by its file name without the extension.
@@ -543,9 +557,8 @@ namespace GameUpdater
             switch (message.Msg)
             {
                 case WMTaskbarRClick:
-                    // Returns without calling base, so this message never gets default handling.
-                    MessageBox.Show("I see that.");
-                    return;
+                    // Right-clicking the taskbar button gets the default system menu.
+                    break;
 
                 case WMDrag:
                     // 0x0084 is WM_NCHITTEST, and 2 is HTCAPTION, so dragging anywhere on this

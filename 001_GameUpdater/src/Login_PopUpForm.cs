@@ -149,7 +149,7 @@ namespace GameUpdater
                         // Property names match the JSON keys exactly, because the default
                         // deserializer compares names case-sensitively.
                         navigateErrMsg = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXNavigateErrInfo>(iOuterText);
-                        System.Windows.Forms.MessageBox.Show("ErrorCode = " + navigateErrMsg.is_error + ", ErrorMsg = " + navigateErrMsg.error_msg + MessageMgr.m_WebNavigateErrMessage[0]);
+                        System.Windows.Forms.MessageBox.Show("ErrorCode = " + navigateErrMsg.error_code + ", ErrorMsg = " + navigateErrMsg.error_msg + MessageMgr.m_WebNavigateErrMessage[0]);
                         ProgramMgr.Close();
                     }
                     else if (iOuterText.Contains("Error!!"))
