@@ -74,6 +74,12 @@ public class FtpUpdaterTests
             Assert.True(tmpDataMgr.TryDownLoadGameUpdater());
 
             Assert.Equal("updater", File.ReadAllText(tmpServer.m_AppPath + ProgramMgr.GameUpdater_FileName));
+
+            // When the server no longer has it, the refusal's message can't show here, and the copy
+            // already there is kept.
+            File.Delete(tmpServer.m_Root + "b/" + ProgramMgr.GameUpdater_FileName);
+            Assert.ThrowsAny<Exception>(() => tmpDataMgr.TryDownLoadGameUpdater());
+            Assert.Equal("updater", File.ReadAllText(tmpServer.m_AppPath + ProgramMgr.GameUpdater_FileName));
         }
     }
 

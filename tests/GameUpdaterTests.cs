@@ -44,6 +44,13 @@ public class GameUpdaterTests
             tmpDataMgr = new DataMgr();
             tmpDataMgr.Init();
             Assert.False(tmpDataMgr.s_IsUpdate());
+
+            // A file that comes at another size than listed is refused, with a message that can't
+            // show here, and the copy already there is kept.
+            tmpServer.PutList("update3.dat", "Data/a.txt", "a3", "Data/b.txt", "b");
+            tmpServer.Put("Data/a.txt", "a333");
+            Assert.ThrowsAny<Exception>(() => Update(new DataMgr()));
+            Assert.Equal("a2", File.ReadAllText(tmpServer.m_AppPath + "Data/a.txt"));
         }
     }
 

@@ -580,8 +580,10 @@ class DataMgr
         string sDestLocalFile = ProgramMgr.AppPath + sDestFile.TrimStart('\\');
 
 
+        // The download goes to this file first, so a failed one leaves the old copy as it was. Under
+        // Mono's IOMAP the folder part is rooted at '/', which is trimmed as well.
         string sDestTempLocalFile = Path.GetDirectoryName(sDestFile) + "\\Temp" + Path.GetFileName(sDestFile);
-        sDestTempLocalFile = Path.Combine(ProgramMgr.AppPath, sDestTempLocalFile.TrimStart('\\'));
+        sDestTempLocalFile = Path.Combine(ProgramMgr.AppPath, sDestTempLocalFile.TrimStart('\\', '/'));
 
         try
         {
@@ -590,7 +592,7 @@ class DataMgr
                 File.Delete(sDestLocalFile);
             }
 
-            using (FileStream fileStream = new FileStream(sDestLocalFile, FileMode.Create, FileAccess.Write))
+            using (FileStream fileStream = new FileStream(sDestTempLocalFile, FileMode.Create, FileAccess.Write))
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
 
@@ -726,6 +728,7 @@ class DataMgr
                 fileStream.Close();
             }
 
+            File.Copy(sDestTempLocalFile, sDestLocalFile, true);
             UpdateDownloadFileInfoToUpdate2DAT(iDataInfo, iKind);
 
             return LoadFileErrorCode.OK;
@@ -734,6 +737,10 @@ class DataMgr
         {
             MessageBox.Show(e.Message);
             return LoadFileErrorCode.NO_CONTENT;
+        }
+        finally
+        {
+            File.Delete(sDestTempLocalFile);
         }
     }
 
@@ -762,15 +769,12 @@ class DataMgr
         }
 
         string sDestLocalFile = Path.Combine(ProgramMgr.AppPath, sDestFile);
+        // The download goes to this file first, so a failed one leaves the old copy as it was.
+        string sDestTempLocalFile = Path.Combine(Path.GetDirectoryName(sDestLocalFile), "Temp" + Path.GetFileName(sDestFile));
 
         try
         {
-            if (iDeleteBeforeCreate && File.Exists(sDestLocalFile))
-            {
-                File.Delete(sDestLocalFile);
-            }
-
-            using (FileStream fileStream = new FileStream(sDestLocalFile, FileMode.Create, FileAccess.Write))
+            using (FileStream fileStream = new FileStream(sDestTempLocalFile, FileMode.Create, FileAccess.Write))
             {
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(ISP_URL + sParentPath + "?" + DateTime.Now.ToOADate().ToString());
@@ -860,11 +864,22 @@ class DataMgr
                 fileStream.Close();
             }
 
+            if (iDeleteBeforeCreate && File.Exists(sDestLocalFile))
+            {
+                File.Delete(sDestLocalFile);
+            }
+
+            File.Copy(sDestTempLocalFile, sDestLocalFile, true);
+
             return LoadFileErrorCode.OK;
         }
         catch
         {
             return LoadFileErrorCode.NO_CONTENT;
+        }
+        finally
+        {
+            File.Delete(sDestTempLocalFile);
         }
     }
 

@@ -114,14 +114,18 @@ internal class ImgMgr
     // 取得進度條的寬度
     public int GetProgressBarWidth()
     {
-        // Returns 0 when the bar image file is missing.
-        if (GetImg(ImgNo.PROGRESS_BAR_B) != null)
+        // Returns 0 when the bar image file is missing. The image is only measured, so it is
+        // disposed at once and its file is not kept locked.
+        using (Image tmpImg = GetImg(ImgNo.PROGRESS_BAR_B))
         {
-            return GetImg(ImgNo.PROGRESS_BAR_B).Width;
-        }
-        else
-        {
-            return 0;
+            if (tmpImg != null)
+            {
+                return tmpImg.Width;
+            }
+            else
+            {
+                return 0;
+            }
         }
     }
 }

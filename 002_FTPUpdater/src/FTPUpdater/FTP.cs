@@ -152,7 +152,8 @@ namespace FTPUpdater
         #region private static void TimerEventProcessor(Object myObject, EventArgs myEventArgs)
         /// <summary>
         /// Animates only after DoUpdateFtpAll has returned false. The timer is stopped while each
-        /// step runs and re-enabled after it, and the bar grows by 10 px per step.
+        /// step runs and re-enabled after it, and the bar grows by 10 px per step. The one step past
+        /// full width hands over to the game updater, and the next sets the exit flag.
         /// </summary>
         private static void TimerEventProcessor(Object myObject, EventArgs myEventArgs)
         {
@@ -164,7 +165,7 @@ namespace FTPUpdater
 
             m_LoadBarAnimeTimer.Stop();
 
-            if (m_alarmCounter <= m_LoadBarWidth + m_alarmCounter)
+            if (m_alarmCounter <= m_LoadBarWidth + m_LoadSpd)
             {
                 SetDebugLbText("TEP03: AC=" + m_alarmCounter.ToString() + " ,Lbw=" + m_LoadBarWidth.ToString());
 
@@ -238,12 +239,21 @@ namespace FTPUpdater
         #region private void BGWWorkerFTP_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         private void BGWWorkerFTP_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A failed download shows its error and closes, instead of starting the game updater.
+            if (e.Error != null)
+            {
+                ShowMessage(ErrorCode.NO_CONTENT, e.Error.Message);
+                ProgramMgr.Close();
+                return;
+            }
+
             // The state is set first, so UpdateLoadBar can see COMPLETED when the animation
             // reaches full width.
             m_FTP_State = eFTPState.COMPLETED;
 
-            // While the animation runs, the updater is started by UpdateLoadBar instead of here.
-            if (!m_IsTimerLoadAnime)
+            // While the animation runs, the updater is started by UpdateLoadBar instead of here,
+            // unless the animation has already ended.
+            if (!m_IsTimerLoadAnime || m_exitFlag)
             {
                 RunGameUpdater();
             }
