@@ -580,10 +580,8 @@ class DataMgr
         string sDestLocalFile = ProgramMgr.AppPath + sDestFile.TrimStart('\\');
 
 
-        // The download goes to this file first, so a failed one leaves the old copy as it was. Under
-        // Mono's IOMAP the folder part is rooted at '/', which is trimmed as well.
-        string sDestTempLocalFile = Path.GetDirectoryName(sDestFile) + "\\Temp" + Path.GetFileName(sDestFile);
-        sDestTempLocalFile = Path.Combine(ProgramMgr.AppPath, sDestTempLocalFile.TrimStart('\\', '/'));
+        // The download goes to this file first, so a failed one leaves the old copy as it was.
+        string sDestTempLocalFile = Path.Combine(Path.GetDirectoryName(sDestLocalFile), "Temp" + Path.GetFileName(sDestFile));
 
         try
         {
