@@ -678,8 +678,7 @@ class DataMgr
 
                         int containerReadSize = 0;
                         int containerTotalReadSize = 0;
-                        int readtime = 0;
-                        if (readtime < (int)nFileSize)
+                        if ((int)nFileSize > 0)
                         {
                             do
                             {
@@ -836,9 +835,8 @@ class DataMgr
 
                         int containerReadSize = 0;
                         int containerTotalReadSize = 0;
-                        int readtime = 0;
 
-                        if (readtime < (int)nFileSize)
+                        if ((int)nFileSize > 0)
                         {
                             do
                             {
@@ -998,7 +996,7 @@ class DataMgr
             using (StreamReader fileStreamReader = new StreamReader(tmpFileStream, Encoding.GetEncoding("UTF-8")))
             {
                 string tmpData;
-                tmpData = tmpData = fileStreamReader.ReadToEnd();
+                tmpData = fileStreamReader.ReadToEnd();
                 if (tmpData == null)
                 {
                     return LoadFileErrorCode.NO_CONTENT;
@@ -1058,7 +1056,7 @@ class DataMgr
             using (StreamReader fileStreamReader = new StreamReader(tmpFileStream, Encoding.GetEncoding("UTF-8")))
             {
                 string tmpData;
-                tmpData = tmpData = fileStreamReader.ReadToEnd();
+                tmpData = fileStreamReader.ReadToEnd();
                 if (tmpData == null)
                 {
                     return LoadFileErrorCode.NO_CONTENT;

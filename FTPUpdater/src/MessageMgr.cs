@@ -1,10 +1,4 @@
 using System.Windows.Forms;
-using DialogResult = System.Windows.Forms.DialogResult;
-using MessageBox = System.Windows.Forms.MessageBox;
-using MessageBoxButtons = System.Windows.Forms.MessageBoxButtons;
-using MessageBoxDefaultButton = System.Windows.Forms.MessageBoxDefaultButton;
-using MessageBoxIcon = System.Windows.Forms.MessageBoxIcon;
-using MessageBoxOptions = System.Windows.Forms.MessageBoxOptions;
 
 // FTP Updater 的訊息提醒管理員
 internal class MessageMgr
@@ -59,13 +53,9 @@ internal class MessageMgr
     // 錯誤都用同一個的靜態訊息塔
     public static void ShowMessage(ErrorCode iErrorCode, string iAddStr = null)
     {
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        DialogResult result;
-
         // A null iAddStr concatenates as an empty string. DefaultDesktopOnly lets the box appear
         // with no owner form.
-        result = MessageBox.Show(m_errorMessage[(int)iErrorCode] + iAddStr, m_Caption, buttons, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-        return;
+        MessageBox.Show(m_errorMessage[(int)iErrorCode] + iAddStr, m_Caption, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
     }
 
     public static string GetMessage(ShowMessage iShowMessage)
@@ -75,16 +65,11 @@ internal class MessageMgr
 
     public static string GetErrorMessage(ErrorCode iErrorCode)
     {
-        // Casting through byte keeps only the low 8 bits of the code.
-        return m_errorMessage[(int)(byte)iErrorCode];
+        return m_errorMessage[(int)iErrorCode];
     }
 
     public static void ShowWebNavigateErrMsg(WebNavigateErrCode iErrorCode)
     {
-        MessageBoxButtons buttons = MessageBoxButtons.OK;
-        DialogResult result;
-
-        result = MessageBox.Show(m_WebNavigateErrMessage[(int)iErrorCode] + m_WebNavigateErrMessage[0], m_WebCaption, buttons, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
-        return;
+        MessageBox.Show(m_WebNavigateErrMessage[(int)iErrorCode] + m_WebNavigateErrMessage[0], m_WebCaption, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1, MessageBoxOptions.DefaultDesktopOnly);
     }
 }

@@ -145,10 +145,9 @@ namespace GameUpdater
                 {
                     if (iOuterText.Contains("is_error"))
                     {
-                        ALVAVEXNavigateErrInfo navigateErrMsg = new ALVAVEXNavigateErrInfo();
                         // Property names match the JSON keys exactly, because the default
                         // deserializer compares names case-sensitively.
-                        navigateErrMsg = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXNavigateErrInfo>(iOuterText);
+                        ALVAVEXNavigateErrInfo navigateErrMsg = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXNavigateErrInfo>(iOuterText);
                         System.Windows.Forms.MessageBox.Show("ErrorCode = " + navigateErrMsg.error_code + ", ErrorMsg = " + navigateErrMsg.error_msg + MessageMgr.m_WebNavigateErrMessage[0]);
                         ProgramMgr.Close();
                     }
@@ -216,10 +215,9 @@ namespace GameUpdater
                     {
                         m_LoginWebBrowser.Visible = false;
                         string strWebPage = htmlEC[i].OuterText; //網頁原始碼
-                        ALVAVEXLoginData strLoginData = new ALVAVEXLoginData();
                         // A numeric field outside 0 to 65535 for the ushort members makes
                         // Deserialize throw.
-                        strLoginData = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXLoginData>(strWebPage);
+                        ALVAVEXLoginData strLoginData = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXLoginData>(strWebPage);
 
                         // For example, "a", "t" and "7" give "MasterAccount=a Token=t UserID=7 ".
                         // The pairs are split by spaces only.

@@ -1,4 +1,3 @@
-using FTPUpdater;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -109,7 +108,7 @@ namespace FTPUpdater
             // Plain concatenation adds no separator between the folder and the file name.
             string FilePath = ProgramMgr.AppPath + ProgramMgr.GameUpdater_FileName;
 
-            if (File.Exists(@FilePath))
+            if (File.Exists(FilePath))
             {
                 ProgramMgr.RunProcess(FilePath,true);
 

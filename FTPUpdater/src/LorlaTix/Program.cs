@@ -13,7 +13,7 @@ namespace LorlaTix
         static void Main()
         {
             // This must be set before any image, icon or game path is built from AppPath.
-            ProgramMgr.AppPath = AppDomain.CurrentDomain.BaseDirectory.ToString();
+            ProgramMgr.AppPath = AppDomain.CurrentDomain.BaseDirectory;
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
