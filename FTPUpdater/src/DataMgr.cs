@@ -316,7 +316,7 @@ class DataMgr
             }
         }
 
-        BgWorkerReportProgress(iWorker, THREADSLEEPTIME, tmpState, THREADSLEEPTIME);
+        BgWorkerReportProgress(iWorker, 100, tmpState, THREADSLEEPTIME);
 
         FileInfo tmpFileInfo = new FileInfo(ProgramMgr.AppPath + Update4_FilePath);
         if (File.Exists(tmpFileInfo.FullName))

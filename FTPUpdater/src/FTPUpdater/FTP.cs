@@ -74,7 +74,7 @@ namespace FTPUpdater
             PictureBox newLoadBar = new PictureBox();
             newLoadBar.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.PROGRESS_BAR_A);
             newLoadBar.Location = new Point(13, 191);
-            newLoadBar.Size = new Size(1, 9);
+            newLoadBar.Size = new Size(1, m_LoadBarHeight);
             newLoadBar.BackColor = System.Drawing.Color.Transparent;
             newLoadBar.Visible = false;
 
