@@ -36,14 +36,14 @@ public class GameUpdaterTests
             tmpServer.TakeRequests();
             DataMgr tmpDataMgr = new DataMgr();
             tmpDataMgr.Init();
-            Assert.True(tmpDataMgr.s_IsUpdate());
+            Assert.True(tmpDataMgr.IsUpdate());
             Update(tmpDataMgr);
 
             Assert.Equal(new[] { "update3.dat", "update3.dat", "Data/a.txt" }, tmpServer.TakeRequests());
             Assert.Equal("a2", File.ReadAllText(tmpServer.m_AppPath + "Data/a.txt"));
             tmpDataMgr = new DataMgr();
             tmpDataMgr.Init();
-            Assert.False(tmpDataMgr.s_IsUpdate());
+            Assert.False(tmpDataMgr.IsUpdate());
 
             // A file that comes at another size than listed is refused, with a message that can't
             // show here, and the copy already there is kept.

@@ -53,7 +53,7 @@ class DataMgr
     private static double m_Timer = 0;
 
     public static string GetGameFilePath() { return Game_FilePath; }
-    public bool s_IsUpdate() { return s_List_Update.Count > 0; }
+    public bool IsUpdate() { return s_List_Update.Count > 0; }
 
     public DataMgr()
     {
@@ -115,11 +115,11 @@ class DataMgr
         return tmpSelectIdx;
     }
 
-    public void ChangeISP(int aSelectISPIdx)
+    public void ChangeISP(int iSelectISPIdx)
     {
-        if (aSelectISPIdx <= ISPList.Rows.Count - 1)
+        if (iSelectISPIdx <= ISPList.Rows.Count - 1)
         {
-            ISP_URL = Convert.ToString(ISPList.Rows[aSelectISPIdx]["URL"]);
+            ISP_URL = Convert.ToString(ISPList.Rows[iSelectISPIdx]["URL"]);
         }
         else
         {
@@ -626,7 +626,7 @@ class DataMgr
                     return LoadFileErrorCode.NO_FILE;
                 }
 
-                using (Stream resoponseStream = response.GetResponseStream())
+                using (Stream responseStream = response.GetResponseStream())
                 {
                     UInt64 nFileSize = Convert.ToUInt64(response.ContentLength);
 
@@ -638,7 +638,7 @@ class DataMgr
                         iState.m_Totalsize = nFileSize;
                         do
                         {
-                            readCount = resoponseStream.Read(buffer, 0, buffer.Length);
+                            readCount = responseStream.Read(buffer, 0, buffer.Length);
                             if (readCount > 0)
                             {
                                 Container.Write(buffer, 0, readCount);
@@ -718,7 +718,7 @@ class DataMgr
                         Container.Close();
                     }
 
-                    resoponseStream.Close();
+                    responseStream.Close();
                 }
 
                 response.Close();
@@ -806,7 +806,7 @@ class DataMgr
                     return LoadFileErrorCode.NO_FILE;
                 }
 
-                using (Stream resoponseStream = response.GetResponseStream())
+                using (Stream responseStream = response.GetResponseStream())
                 {
                     UInt64 nFileSize = Convert.ToUInt64(response.ContentLength);
 
@@ -815,7 +815,7 @@ class DataMgr
                         int readCount = 0;
                         do
                         {
-                            readCount = resoponseStream.Read(buffer, 0, buffer.Length);
+                            readCount = responseStream.Read(buffer, 0, buffer.Length);
                             if (readCount > 0)
                             {
                                 Container.Write(buffer, 0, readCount);
@@ -853,7 +853,7 @@ class DataMgr
                         Container.Close();
                     }
 
-                    resoponseStream.Close();
+                    responseStream.Close();
                 }
 
                 response.Close();

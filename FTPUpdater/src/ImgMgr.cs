@@ -67,11 +67,11 @@ internal class ImgMgr
     }
 
     // 讀取圖片
-    public Image GetImg(ImgNo _iImgNo)
+    public Image GetImg(ImgNo iImgNo)
     {
         // This throws for a key that was not registered for the current process; it does not
         // return null.
-        string filePath = m_ImgPathDic[_iImgNo];
+        string filePath = m_ImgPathDic[iImgNo];
 
         Image img = null;
 

@@ -196,7 +196,7 @@ namespace GameUpdater
             }
 
             //遊戲檔案存在，且遊戲已啟動，返回
-            if (ProgramMgr.m_DataMgr.s_IsUpdate())
+            if (ProgramMgr.m_DataMgr.IsUpdate())
             {
                 // CheckIsGameRunning shows an error and closes the launcher when the game process
                 // is found.

@@ -121,10 +121,10 @@ namespace GameUpdater
             switch (m_LoginPhase)
             {
                 case eNavigationPhase.LOGIN:
-                    ChecNavigationStatus();
+                    CheckNavigationStatus();
                     break;
                 case eNavigationPhase.STARTGAME:
-                    ChecNavigationStatus();
+                    CheckNavigationStatus();
                     LoginAndRunGame();
                     break;
             }
@@ -137,7 +137,7 @@ namespace GameUpdater
         /// </summary>
         private bool IsNavigationOk(string iOuterText)
         {
-            bool isIs_ErrEmpty = false;
+            bool isErrEmpty = false;
             if (iOuterText != null)
             {
                 if (((m_LoginPhase == eNavigationPhase.LOGIN) && !iOuterText.Contains("start game")) ||
@@ -159,17 +159,17 @@ namespace GameUpdater
                         MessageMgr.ShowWebNavigateErrMsg(WebNavigateErrCode.OTHER);
                 }
                 else
-                    isIs_ErrEmpty = true;
+                    isErrEmpty = true;
             }
 
-            return isIs_ErrEmpty;
+            return isErrEmpty;
         }
 
         /// <summary>
         /// Only the first HTML element is checked, because of the break. A successful "start game"
         /// page moves the phase to STARTGAME, so the next completed document runs LoginAndRunGame.
         /// </summary>
-        private void ChecNavigationStatus()
+        private void CheckNavigationStatus()
         {
             if (m_LoginWebBrowser.Document != null)
             {
@@ -217,11 +217,11 @@ namespace GameUpdater
                         string strWebPage = htmlEC[i].OuterText; //網頁原始碼
                         // A numeric field outside 0 to 65535 for the ushort members makes
                         // Deserialize throw.
-                        ALVAVEXLoginData strLoginData = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXLoginData>(strWebPage);
+                        ALVAVEXLoginData loginData = System.Text.Json.JsonSerializer.Deserialize<ALVAVEXLoginData>(strWebPage);
 
                         // For example, "a", "t" and "7" give "MasterAccount=a Token=t UserID=7 ".
                         // The pairs are split by spaces only.
-                        string strUserData = "MasterAccount=" + strLoginData.master_account + " " + "Token=" + strLoginData.token + " " + "UserID=" + strLoginData.userid + " ";
+                        string strUserData = "MasterAccount=" + loginData.master_account + " " + "Token=" + loginData.token + " " + "UserID=" + loginData.userid + " ";
 
                         //Arguments是額外傳遞進ToGame參數
                         ProgramMgr.Arguments = ProgramMgr.Arguments + " " + strUserData;

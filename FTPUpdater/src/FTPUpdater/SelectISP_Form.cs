@@ -74,13 +74,13 @@ namespace FTPUpdater
             // the first, as ChangeISP does. It throws if the list has no rows.
             Listbox.SelectedIndex = tmpSelectIdx < ISPList.Rows.Count ? tmpSelectIdx : 0;
 
-            bool TEMP;
+            bool isTopmost;
 
             // Setting TopMost and then restoring it brings the window to the front once without
             // leaving it always on top.
-            TEMP = TopMost;
+            isTopmost = TopMost;
             TopMost = true;
-            TopMost = TEMP;
+            TopMost = isTopmost;
         }
         #region private void Btn_MouseClick(object sender, EventArgs e)
         private void Btn_MouseClick(object sender, EventArgs e)
