@@ -688,7 +688,7 @@ class DataMgr
 
                                 fileStream.Write(buffer, 0, containerReadSize);
 
-                                WriteDownloadFileToUpdateFtp4DAT(iKind, iDataInfo, (long)containerTotalReadSize);
+                                WriteDownloadFileToUpdateFtp4DAT(iKind, iDataInfo, containerTotalReadSize);
 
                                 //State FLAG
                                 if (iState.m_State != ShowMessage.WRITING_FILE)

@@ -85,7 +85,7 @@ namespace FTPUpdater
         #region private void Btn_MouseClick(object sender, EventArgs e)
         private void Btn_MouseClick(object sender, EventArgs e)
         {
-            if ((Button)sender == OK_btn)
+            if (sender == OK_btn)
             {
                 if (ISPList != null)
                 {
@@ -108,7 +108,7 @@ namespace FTPUpdater
         #region private void Btn_MouseEnter(object sender, EventArgs e)
         private void Btn_MouseEnter(object sender, EventArgs e)
         {
-            if ((Button)sender == OK_btn)
+            if (sender == OK_btn)
             {
                 OK_btn.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.OK_BTN_H);
                 Listbox.Focus();
@@ -118,7 +118,7 @@ namespace FTPUpdater
         #region private void Btn_MouseLeave(object sender, EventArgs e)
         private void Btn_MouseLeave(object sender, EventArgs e)
         {
-            if ((Button)sender == OK_btn)
+            if (sender == OK_btn)
             {
                 OK_btn.BackgroundImage = ProgramMgr.m_ImgMgr.GetImg(ImgNo.OK_BTN_D);
                 Listbox.Focus();
